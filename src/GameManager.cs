@@ -49,6 +49,9 @@ public class GameManager : MonoBehaviour
         // Se envía un dato inicial de inicio a Python
         string dateTimei = System.DateTime.Now.ToString("HH:mm:ss.fff");
         string beginMsg = 416 + "-" + dateTimei + ".";
+        // PythonComunication vive en Init; se le entrega este GameManager para recibir la dirección
+        pythonComunication = PythonComunication.instance;
+        pythonComunication.gameManager = this;
         pythonComunication.SendData(beginMsg);
 
         // Add each string individually to the existing list

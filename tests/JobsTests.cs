@@ -156,33 +156,32 @@ public class JobsTests
         Assert.AreEqual(1f, image.color.a);
     }
 
-    // Reads the trial's frame code (419 up to 422 right), answers as Python and lets the trial end.
-    string Trial(Func<string, string> answer)
+    // From Flechas' load: learns the target from the frame code (419 up to 422 right), answers as
+    // Python and runs until the trial's 8 s are up.
+    List<string> Trial(Func<string, string> answer, out string target)
     {
         Seconds(3.1f);
         var codes = Codes();
-        string target = Directions[codes.Select(int.Parse).First(c => c >= 419 && c <= 422) - 419];
+        target = Directions[codes.Select(int.Parse).Last(c => c >= 419 && c <= 422) - 419];
         var manager = GameObject.Find("GameManager").GetComponent<GameManager>();
         byte[] choice = Encoding.UTF8.GetBytes(answer(target));
         python.Send(choice, choice.Length, "127.0.0.1", 8000);
         for (int i = 0; i < 200 && manager.direction != answer(target); i++) Thread.Sleep(10);
         Seconds(6f);
         Assert.IsNotNull(GameObject.Find("Cube"));
-        return target;
+        return codes;
     }
 
     [Test]
     public void TrialMovesTheCubeOnlyWhenPythonChoosesTheTarget()
     {
-        python.Client.ReceiveTimeout = 2000;
         Load("Flechas");
-        Seconds(2.1f);
-        Assert.That(Codes(), Is.EqualTo(new[] { "416", "417", "418" }));
-        string target = Trial(t => t);
+        var codes = Trial(t => t, out string target);
+        Assert.That(codes.Take(3), Is.EqualTo(new[] { "416", "417", "418" }));
         Assert.AreEqual(target, PlayerPrefs.GetString("MoveDirection"));
 
-        Seconds(2.5f);
-        Trial(t => Directions.First(d => d != t));
+        for (int i = 0; i < 200 && GameObject.Find("GameManager") == null; i++) PlayerLoop.Frame();
+        Trial(t => Directions.First(d => d != t), out target);
         Assert.AreEqual("none", PlayerPrefs.GetString("MoveDirection"));
     }
 }
