@@ -164,9 +164,10 @@ public class JobsTests
         var codes = Codes();
         target = Directions[codes.Select(int.Parse).Last(c => c >= 419 && c <= 422) - 419];
         var manager = GameObject.Find("GameManager").GetComponent<GameManager>();
-        byte[] choice = Encoding.UTF8.GetBytes(answer(target));
+        string direction = answer(target);
+        byte[] choice = Encoding.UTF8.GetBytes(direction);
         python.Send(choice, choice.Length, "127.0.0.1", 8000);
-        for (int i = 0; i < 200 && manager.direction != answer(target); i++) Thread.Sleep(10);
+        for (int i = 0; i < 200 && manager.direction != direction; i++) Thread.Sleep(10);
         Seconds(6f);
         Assert.IsNotNull(GameObject.Find("Cube"));
         return codes;
