@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour
     private float time;
     public string direction = "none";
     private float timeTrial = 12f;
-    private int contTrials;
+    private static int contTrials; // estático: cada regreso a Flechas crea un GameManager nuevo y el conteo sigue
     private int totalTrials = 30;
     private float initialDelay = 1f;
     public PythonComunication pythonComunication;
@@ -35,6 +35,7 @@ public class GameManager : MonoBehaviour
     public Image upFrame;
     public Image downFrame;
     public bool isBlinking;
+    private IEnumerator rightBlink, leftBlink, upBlink, downBlink;
     private AudioSource audioSource;
     [SerializeField]
     private AudioClip cue;
@@ -52,7 +53,9 @@ public class GameManager : MonoBehaviour
         // PythonComunication vive en Init; se le entrega este GameManager para recibir la dirección
         pythonComunication = PythonComunication.instance;
         pythonComunication.gameManager = this;
-        pythonComunication.SendData(beginMsg);
+        if(contTrials == 0){ // solo al inicio del experimento
+            pythonComunication.SendData(beginMsg);
+        }
 
         // Add each string individually to the existing list
         System.Random rnd = new System.Random();
@@ -102,6 +105,7 @@ public class GameManager : MonoBehaviour
             string datetimef = System.DateTime.Now.ToString("HH:mm:ss.fff");
             string endMsg = 498 + "-" + datetimef + ".";
             PythonComunication.instance.SendData(endMsg);
+            contTrials += 1; // el fin se envía una sola vez
         }
     }
 
@@ -191,20 +195,20 @@ public class GameManager : MonoBehaviour
         isBlinking = true;
         // The four arrows flicker at distinct rates of 10, 8.5, 12 and 15 so each can be told
         // apart.
-        StartCoroutine(Blink(rightArrow, 10));
-        StartCoroutine(Blink(leftArrow, 8.5f));
-        StartCoroutine(Blink(upArrow, 12));
-        StartCoroutine(Blink(downArrow, 15));
+        StartCoroutine(rightBlink = Blink(rightArrow, 10));
+        StartCoroutine(leftBlink = Blink(leftArrow, 8.5f));
+        StartCoroutine(upBlink = Blink(upArrow, 12));
+        StartCoroutine(downBlink = Blink(downArrow, 15));
     }
 
     // Call this method to stop blinking
     public void StopBlinking()
     {
         isBlinking = false;
-        StopCoroutine(Blink(rightArrow, 10));
-        StopCoroutine(Blink(leftArrow, 8.5f));
-        StopCoroutine(Blink(upArrow, 12));
-        StopCoroutine(Blink(downArrow, 15));
+        StopCoroutine(rightBlink);
+        StopCoroutine(leftBlink);
+        StopCoroutine(upBlink);
+        StopCoroutine(downBlink);
     }
 
     // Coroutine to handle the blinking effect
@@ -216,10 +220,10 @@ public class GameManager : MonoBehaviour
 
         while (isBlinking)
         {
-            // Only alphas that print as "0" or "1" toggle; any other alpha makes this loop spin
-            // within a single frame.
+            // An alpha of "1" turns clear; any other alpha, "0" included, turns opaque.
             switch(targetImage.color.a.ToString()){
                 case "0":
+                default:
                     targetImage.color = new Color(targetImage.color.r, targetImage.color.g, targetImage.color.b, 1f);
                     yield return new WaitForSeconds(blinkInterval);
                     break;

@@ -16,6 +16,7 @@ public class ImageBlink : MonoBehaviour
     // Calculate blink interval based on frequency
     private float blinkInterval;
     private bool isBlinking;
+    private IEnumerator blink;
     // Start is called before the first frame update
     void Start()
     {
@@ -32,15 +33,16 @@ public class ImageBlink : MonoBehaviour
     public void StartBlinking()
     {
         isBlinking = true;
-        StartCoroutine(Blink());
+        StartCoroutine(blink = Blink());
     }
 
     // Call this method to stop blinking
     public void StopBlinking()
     {
         isBlinking = false;
-        StopCoroutine(Blink());
-        // Blinking changes alpha, not enabled, so this does not restore an image left at alpha 0.
+        StopCoroutine(blink);
+        // Blinking changes alpha, so it is set back to opaque as well.
+        targetImage.color = new Color(targetImage.color.r, targetImage.color.g, targetImage.color.b, 1f);
         targetImage.enabled = true;  // Ensure the image is visible after stopping
     }
 
@@ -51,9 +53,10 @@ public class ImageBlink : MonoBehaviour
         {
 
 
-            // As in GameManager, the image must start fully opaque or fully clear.
+            // As in GameManager, any alpha other than "1" turns opaque.
             switch(targetImage.color.a.ToString()){
                 case "0":
+                default:
                     targetImage.color = new Color(targetImage.color.r, targetImage.color.g, targetImage.color.b, 1f);
                     yield return new WaitForSeconds(blinkInterval);
                     break;

@@ -136,7 +136,7 @@ public class JobsTests
         Assert.AreNotSame(cube, GameObject.Find("Cube"));
     }
 
-    [Test]
+    [Test, Timeout(60000)]
     public void ImageBlinksAfterTwoSecondsUntilStopped()
     {
         var stimulus = GameObject.Find("Stimulus");
@@ -153,6 +153,12 @@ public class JobsTests
 
         stimulus.GetComponent<ImageBlink>().StopBlinking();
         Seconds(0.14f);
+        Assert.AreEqual(1f, image.color.a);
+
+        // Half clear when blinking begins: it turns opaque, then blinks on.
+        image.color = new Color(1f, 1f, 1f, 0.5f);
+        stimulus.GetComponent<ImageBlink>().StartBlinking();
+        Seconds(2.02f);
         Assert.AreEqual(1f, image.color.a);
     }
 
@@ -173,16 +179,26 @@ public class JobsTests
         return codes;
     }
 
-    [Test]
+    [Test, Timeout(60000)]
     public void TrialMovesTheCubeOnlyWhenPythonChoosesTheTarget()
     {
         Load("Flechas");
+        // An arrow that the scene leaves half clear blinks as well.
+        GameObject.Find("up").GetComponent<Image>().color = new Color(1f, 1f, 1f, 0.5f);
         var codes = Trial(t => t, out string target);
         Assert.That(codes.Take(3), Is.EqualTo(new[] { "416", "417", "418" }));
         Assert.AreEqual(target, PlayerPrefs.GetString("MoveDirection"));
 
+        // Flechas comes back with the count kept: the next trial starts 12 s later, with no 416.
         for (int i = 0; i < 200 && GameObject.Find("GameManager") == null; i++) PlayerLoop.Frame();
-        Trial(t => Directions.First(d => d != t), out target);
+        Seconds(12f);
+        codes = Trial(t => Directions.First(d => d != t), out target);
         Assert.AreEqual("none", PlayerPrefs.GetString("MoveDirection"));
+
+        // Unanswered, the other 28 of the 30 trials run, then 498 ends the experiment once.
+        for (int s = 0; s < 660; s += 20) { Seconds(20f); codes.AddRange(Codes()); }
+        Assert.AreEqual(29, codes.Count(c => c == "417"));
+        Assert.That(codes, Has.No.Member("416"));
+        Assert.AreEqual(1, codes.Count(c => c == "498"));
     }
 }
