@@ -121,32 +121,32 @@ public class CubeRoll : MonoBehaviour
         switch(direction){
             case "left":
                 string dateTimel = System.DateTime.Now.ToString("HH:mm:ss.fff");
-                string beginMoveMsgl = 429 + "-" + dateTimel + "."; //Finish Rollcube Left
-                PythonComunication.instance.SendData(beginMoveMsgl);
+                string finishMoveMsgl = 429 + "-" + dateTimel + "."; //Finish Rollcube Left
+                PythonComunication.instance.SendData(finishMoveMsgl);
                 break;
 
             case "right":
                 string dateTimer = System.DateTime.Now.ToString("HH:mm:ss.fff");
-                string beginMoveMsgr = 430 + "-" + dateTimer + "."; //Finish Rollcube Right
-                PythonComunication.instance.SendData(beginMoveMsgr);
+                string finishMoveMsgr = 430 + "-" + dateTimer + "."; //Finish Rollcube Right
+                PythonComunication.instance.SendData(finishMoveMsgr);
                 break;
 
             case "up":
                 string dateTimeu = System.DateTime.Now.ToString("HH:mm:ss.fff");
-                string beginMoveMsgu = 427 + "-" + dateTimeu + "."; //Finish Rollcube Up
-                PythonComunication.instance.SendData(beginMoveMsgu);
+                string finishMoveMsgu = 427 + "-" + dateTimeu + "."; //Finish Rollcube Up
+                PythonComunication.instance.SendData(finishMoveMsgu);
                 break;
 
             case "down":
                 string dateTimed = System.DateTime.Now.ToString("HH:mm:ss.fff");
-                string beginMoveMsgd = 428 + "-" + dateTimed + "."; //Finish Rollcube Down
-                PythonComunication.instance.SendData(beginMoveMsgd);
+                string finishMoveMsgd = 428 + "-" + dateTimed + "."; //Finish Rollcube Down
+                PythonComunication.instance.SendData(finishMoveMsgd);
                 break;
 
             case "none":
                 string dateTimen = System.DateTime.Now.ToString("HH:mm:ss.fff");
-                string beginMoveMsgn = 433 + "-" + dateTimen + "."; //No se hace ningun tipo de movimiento
-                PythonComunication.instance.SendData(beginMoveMsgn);
+                string finishMoveMsgn = 433 + "-" + dateTimen + "."; //No se hace ningun tipo de movimiento
+                PythonComunication.instance.SendData(finishMoveMsgn);
                 break;
         }
         isMoving = false;
